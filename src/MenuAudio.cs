@@ -1,0 +1,125 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Plays the menu sound at configured HH:MM alarm times. The clip is static, so it survives scene
+/// reloads.
+/// </summary>
+public class MenuAudio : MonoBehaviour {
+    private static AudioClip sfx_menu;
+    private static bool MenuInit = false;
+    public AudioSource player;
+    private string alarms = string.Empty;
+    private float delay = 0.2f;
+    private List<MTIME> alarmList;
+    private Dictionary<string, bool> alarmTriggers;
+
+    void Start() {
+        savedValues.init();
+        alarms = savedValues.ALARMS;
+        // bg_menu holds the last loaded path, so a changed path forces a reload.
+        if (!bg_menu.Equals(savedValues.SFX_MENU))  {
+            MenuInit = false;
+        }
+        if (!MenuInit)   {// only run this the first time
+            bg_menu = savedValues.SFX_MENU;
+            if (validImg(savedValues.SFX_MENU))  {
+                WWW img = new WWW (savedValues.SFX_MENU);
+                StartCoroutine (UpdateSFX (img));
+            }
+            MenuInit = true;
+        } else {
+            if(sfx_menu != null)   {
+                player.clip = sfx_menu;
+            }
+        }
+        buildTime();
+    }
+
+    void buildTime() {
+        alarmList = new List<MTIME>();
+        alarmTriggers = new Dictionary<string, bool>();
+        // Format "HH:MM,HH:MM", e.g. "9:30,21:00" gives two alarms. Parts without a colon are
+        // skipped, and int.Parse throws on non-numbers. Duplicate strings share one trigger.
+        string[] times = alarms.Split(',');
+        foreach (string s in times) {
+            string[] i = s.Split(':');
+            if (i.Length > 1) {
+                MTIME t = new MTIME(s, int.Parse(i[0]), int.Parse(i[1]));
+                alarmTriggers[s] = true;
+                alarmList.Add(t);
+            }
+        }
+    }
+
+    void playAudio() {
+        player.loop = savedValues.LOOP_MENU;
+        player.volume = savedValues.VOLUME_MENU;
+        player.Play();
+    }
+
+    // Update is called once per frame
+    void Update () {
+        if (alarmList == null || alarmTriggers == null || sfx_menu == null) {            
+            return;
+        }
+
+        // First check waits 0.2 s, then checks run every 0.1 s.
+        if (delay > 0) {
+            delay -= Time.deltaTime;
+            return;
+        }
+        delay = 0.1f;
+
+
+        int hour = System.DateTime.Now.Hour;
+        int min = System.DateTime.Now.Minute;
+        foreach (MTIME t in alarmList) {
+            // Local time. Each alarm plays once per matching minute and re-arms after that minute
+            // passes.
+            if (t.hour == hour && t.min == min) {
+                if (alarmTriggers[t.hash]) {
+                    playAudio();
+                    alarmTriggers[t.hash] = false;
+                }
+            } else {
+                alarmTriggers[t.hash] = true;
+            }
+        }
+    }
+
+    IEnumerator UpdateSFX (WWW sfx) {
+        while (!sfx.isDone){
+            yield return new WaitForSeconds (0.1f);
+        }
+        // Loaded as a non-3D, non-streamed clip.
+        sfx_menu = sfx.GetAudioClip(false, false);
+        player.clip = sfx_menu;
+    }
+
+    private static string bg_menu = string.Empty;
+    private static bool validImg (string url) {
+        if (url != null) {
+            if (url.Length > 2) {
+                if (url.Contains("file:///") || url.Contains("http://") || url.Contains("https://")) {
+                    return true;
+                }
+            }
+        }
+        return false;
+    }
+
+    private class MTIME {
+        public string hash;
+        public int hour;
+        public int min;
+
+        public MTIME(string h, int hr, int m)  {
+            hash = h;
+            hour = hr;
+            min = m;
+        }
+    }
+}
