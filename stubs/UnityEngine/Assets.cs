@@ -103,16 +103,17 @@ namespace UnityEngine {
 
         public WWW(string url) {
             this.url = url;
-            ThreadPool.QueueUserWorkItem(_ => {
+            new Thread(() => {
                 try {
+                    Uri address = new Uri(url);
                     using (WebClient client = new WebClient()) {
-                        bytes = client.DownloadData(url);
+                        bytes = address.IsFile ? File.ReadAllBytes(address.LocalPath) : client.DownloadData(address);
                     }
                 } catch (Exception e) {
-                    Debug.Log("Couldn't load " + url + ": " + e.GetBaseException().Message);
+                    Debug.Log("Couldn't load " + url + ": " + e.Message);
                 }
                 done = true;
-            });
+            }) { IsBackground = true }.Start();
         }
 
         public bool isDone { get { return done; } }
