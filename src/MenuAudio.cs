@@ -19,17 +19,18 @@ public class MenuAudio : MonoBehaviour {
     void Start() {
         savedValues.init();
         alarms = savedValues.ALARMS;
-        // bg_menu holds the last loaded path, so a changed path forces a reload.
+        // bg_menu holds the last loaded path, so a changed path drops the old clip and forces a
+        // reload.
         if (!bg_menu.Equals(savedValues.SFX_MENU))  {
             MenuInit = false;
+            sfx_menu = null;
         }
-        if (!MenuInit)   {// only run this the first time
+        if (!MenuInit)   {// only run this until a download has finished
             bg_menu = savedValues.SFX_MENU;
             if (validImg(savedValues.SFX_MENU))  {
                 WWW img = new WWW (savedValues.SFX_MENU);
                 StartCoroutine (UpdateSFX (img));
             }
-            MenuInit = true;
         } else {
             if(sfx_menu != null)   {
                 player.clip = sfx_menu;
@@ -96,7 +97,9 @@ public class MenuAudio : MonoBehaviour {
         }
         // Loaded as a non-3D, non-streamed clip.
         sfx_menu = sfx.GetAudioClip(false, false);
+        sfx.Dispose();
         player.clip = sfx_menu;
+        MenuInit = true;
     }
 
     private static string bg_menu = string.Empty;

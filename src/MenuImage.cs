@@ -21,18 +21,18 @@ public class MenuImage : MonoBehaviour
         // Kept transparent until a texture exists, so a blank white Image never shows.
         img.color = Color.clear;
         savedValues.init();
-        // A changed background path clears MenuInit and forces a new download.
+        // A changed background path clears MenuInit and the old texture, and forces a new download.
         if (!bg_menu.Equals(savedValues.BG_MENU)) {
             MenuInit = false;
+            bgText = null;
         }
 
-        if (!MenuInit)  {// only run this the first time
+        if (!MenuInit)  {// only run this until a download has finished
             bg_menu = savedValues.BG_MENU;
             if (validImg(savedValues.BG_MENU)) {
                 WWW img = new WWW (savedValues.BG_MENU);
                 StartCoroutine (UpdateTEX (img));
             }
-            MenuInit = true;
         }
         else {
             setImage();
@@ -52,9 +52,14 @@ public class MenuImage : MonoBehaviour
         while (!img.isDone) {
             yield return new WaitForSeconds (0.1f);
         }
-        // 1×1 placeholder. LoadImageIntoTexture resizes it to the image.
-        bgText = new Texture2D(1, 1);
-        img.LoadImageIntoTexture(bgText);
+        // 1×1 placeholder. LoadImageIntoTexture resizes it to the image. A failed download leaves no
+        // texture.
+        if (string.IsNullOrEmpty(img.error)) {
+            bgText = new Texture2D(1, 1);
+            img.LoadImageIntoTexture(bgText);
+        }
+        img.Dispose();
+        MenuInit = true;
         setImage();
     }
 

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -65,7 +66,12 @@ public class StartTests {
     [Fact]
     public void MenuImageShowsTheBackgroundFileAtItsSize() {
         ButtonActions buttons = Game.Fresh();
-        buttons.updateBGMenu(new Uri(png("menu.png", 3, 2)).AbsoluteUri);
+        string file = png("menu.png", 3, 2);
+        // Bytes after the image keep the file loading while the menu opens again.
+        File.AppendAllText(file, new string(' ', 8 << 20));
+        buttons.updateBGMenu(new Uri(file).AbsoluteUri);
+        SceneManager.LoadScene("Start");
+        Game.Frames(2, 0.01f);
         Game.Open("Start");
 
         Image menu = Game.Get<Image>("MenuImage");
@@ -73,6 +79,11 @@ public class StartTests {
         Assert.Equal(Color.white, menu.color);
         Assert.Equal(3, menu.sprite.texture.width);
         Assert.Equal(2, menu.sprite.texture.height);
+
+        buttons.updateBGMenu("file:///nowhere/menu.png");
+        Game.Open("Start");
+        Game.Until(() => MenuImage.MenuInit);
+        Assert.Equal(Color.clear, Game.Get<Image>("MenuImage").color);
     }
 
     [Fact]
@@ -82,10 +93,13 @@ public class StartTests {
         }
         DateTime now = DateTime.Now;
         string sound = Path.Combine(Game.Data, "menu.wav");
-        File.WriteAllBytes(sound, new byte[] { 1, 2, 3 });
+        File.WriteAllBytes(sound, new byte[8 << 20]);
         ButtonActions buttons = Game.Fresh();
         buttons.updateMenuSFX(new Uri(sound).AbsoluteUri);
         buttons.updateAlarms(now.AddMinutes(2).ToString("H:mm"));
+        // The menu opens again while the sound still loads.
+        SceneManager.LoadScene("Start");
+        Game.Frames(2, 0.01f);
         Game.Open("Start");
         AudioSource player = Game.Get<AudioSource>("MenuAudio");
         Game.Until(() => player.clip != null);
@@ -98,6 +112,11 @@ public class StartTests {
         Game.Frames(10);
         Assert.True(player.isPlaying);
         Assert.Equal(new Uri(sound).AbsoluteUri, player.clip.name);
+
+        buttons.updateMenuSFX(string.Empty);
+        Game.Open("Start");
+        Game.Open("Start");
+        Assert.Null(Game.Get<AudioSource>("MenuAudio").clip);
     }
 
     [Fact]

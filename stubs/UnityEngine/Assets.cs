@@ -93,11 +93,12 @@ namespace UnityEngine {
     }
 
     /// <summary>
-    /// Loads a file:// or http(s):// address in the background. A failed load ends with isDone and
-    /// no data.
+    /// Loads a file:// or http(s):// address in the background. A failed load ends with isDone, no
+    /// data and its error.
     /// </summary>
-    public class WWW {
+    public class WWW : IDisposable {
         public string url;
+        public string error;
         byte[] bytes;
         volatile bool done;
 
@@ -110,6 +111,7 @@ namespace UnityEngine {
                         bytes = address.IsFile ? File.ReadAllBytes(address.LocalPath) : client.DownloadData(address);
                     }
                 } catch (Exception e) {
+                    error = e.Message;
                     Debug.Log("Couldn't load " + url + ": " + e.Message);
                 }
                 done = true;
@@ -117,6 +119,13 @@ namespace UnityEngine {
         }
 
         public bool isDone { get { return done; } }
+
+        /// <summary>
+        /// Drops the loaded data; clips already taken keep theirs.
+        /// </summary>
+        public void Dispose() {
+            bytes = null;
+        }
 
         /// <summary>
         /// Decodes PNG or JPEG into the texture and resizes it to the image; anything else leaves
