@@ -39,12 +39,11 @@ public class GiveawayController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Counts down after the win before the winner is broadcast. Don't confuse it with
-    /// giveAwayDelay below, which is the restart cooldown.
+    /// Counts down after the win before the winner is broadcast.
     /// </summary>
     public float giveawayDelay;
     private float joinTimeRemaining = 1.0f;
-    private float giveAwayDelay = 0;
+    private float startCooldown = 0;
 
     private List<Entry> entries;
     private List<string> validEntries;
@@ -303,18 +302,18 @@ public class GiveawayController : MonoBehaviour {
         Color c = new Color();
         ColorUtility.TryParseHtmlString(savedValues.ENTRY_TEXT_COLOR_SPIN, out c);
         for (int i = 0; i < validEntries.Count; i++) {
-            GameObject eI = Instantiate(entryPrefab);
-            RectTransform rI = eI.GetComponent<RectTransform>();
+            GameObject entry = Instantiate(entryPrefab);
+            RectTransform entryRect = entry.GetComponent<RectTransform>();
 
-            rI.SetParent(canvas);
-            rI.anchoredPosition = new Vector2(0, -Screen.height / 2 - i * savedValues.ENTRY_SPACING);
+            entryRect.SetParent(canvas);
+            entryRect.anchoredPosition = new Vector2(0, -Screen.height / 2 - i * savedValues.ENTRY_SPACING);
 
-            TextSetter tI = eI.GetComponent<TextSetter>();
-            tI.setText(validEntries[i]);
-            tI.changeFontSize(savedValues.FONTSIZE);
-            tI.setColor(c);
+            TextSetter entryText = entry.GetComponent<TextSetter>();
+            entryText.setText(validEntries[i]);
+            entryText.changeFontSize(savedValues.FONTSIZE);
+            entryText.setColor(c);
             
-            entries.Add(new Entry(rI, tI));
+            entries.Add(new Entry(entryRect, entryText));
         }
 
         // Total wheel height, used as the wrap distance.
@@ -323,8 +322,8 @@ public class GiveawayController : MonoBehaviour {
     
     public void startGiveaway() {
         // The 2 s cooldown stops repeated calls from restarting the round.
-        if (giveAwayDelay <= 0) {
-            giveAwayDelay = 2f;
+        if (startCooldown <= 0) {
+            startCooldown = 2f;
             velocity = maxVelocity + UnityEngine.Random.Range(0, velocityRange);
             joinTimeRemaining = joinTimerLength;
             state = BOTSTATE.JOIN;
@@ -335,8 +334,8 @@ public class GiveawayController : MonoBehaviour {
     }
 
     private void managePreGiveaway() {
-        if (giveAwayDelay > 0) {
-            giveAwayDelay -= Time.deltaTime;
+        if (startCooldown > 0) {
+            startCooldown -= Time.deltaTime;
         }
 
         if (state == BOTSTATE.JOIN)  {
