@@ -19,17 +19,17 @@ public class MenuAudio : MonoBehaviour {
     void Start() {
         savedValues.init();
         alarms = savedValues.ALARMS;
-        // bg_menu holds the last loaded path, so a changed path drops the old clip and forces a
-        // reload.
-        if (!bg_menu.Equals(savedValues.SFX_MENU))  {
+        // sfx_menu_url holds the last loaded path, so a changed path drops the old clip and
+        // forces a reload.
+        if (!sfx_menu_url.Equals(savedValues.SFX_MENU))  {
             MenuInit = false;
             sfx_menu = null;
         }
         if (!MenuInit)   {// only run this until a download has finished
-            bg_menu = savedValues.SFX_MENU;
-            if (validImg(savedValues.SFX_MENU))  {
-                WWW img = new WWW (savedValues.SFX_MENU);
-                StartCoroutine (UpdateSFX (img));
+            sfx_menu_url = savedValues.SFX_MENU;
+            if (validUrl(savedValues.SFX_MENU))  {
+                WWW sfx = new WWW (savedValues.SFX_MENU);
+                StartCoroutine (UpdateSFX (sfx));
             }
         } else {
             if(sfx_menu != null)   {
@@ -46,9 +46,9 @@ public class MenuAudio : MonoBehaviour {
         // skipped, and int.Parse throws on non-numbers. Duplicate strings share one trigger.
         string[] times = alarms.Split(',');
         foreach (string s in times) {
-            string[] i = s.Split(':');
-            if (i.Length > 1) {
-                MTIME t = new MTIME(s, int.Parse(i[0]), int.Parse(i[1]));
+            string[] parts = s.Split(':');
+            if (parts.Length > 1) {
+                MTIME t = new MTIME(s, int.Parse(parts[0]), int.Parse(parts[1]));
                 alarmTriggers[s] = true;
                 alarmList.Add(t);
             }
@@ -102,8 +102,8 @@ public class MenuAudio : MonoBehaviour {
         MenuInit = true;
     }
 
-    private static string bg_menu = string.Empty;
-    private static bool validImg (string url) {
+    private static string sfx_menu_url = string.Empty;
+    private static bool validUrl (string url) {
         if (url != null) {
             if (url.Length > 2) {
                 if (url.Contains("file:///") || url.Contains("http://") || url.Contains("https://")) {

@@ -29,7 +29,7 @@ public class MenuImage : MonoBehaviour
 
         if (!MenuInit)  {// only run this until a download has finished
             bg_menu = savedValues.BG_MENU;
-            if (validImg(savedValues.BG_MENU)) {
+            if (validUrl(savedValues.BG_MENU)) {
                 WWW img = new WWW (savedValues.BG_MENU);
                 StartCoroutine (UpdateTEX (img));
             }
@@ -63,7 +63,7 @@ public class MenuImage : MonoBehaviour
         setImage();
     }
 
-    private static bool validImg (string url) {
+    private static bool validUrl (string url) {
         if (url != null) {
             if (url.Length > 2) {
                 if (url.Contains("file:///") || url.Contains("http://") || url.Contains("https://")) {

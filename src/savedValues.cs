@@ -49,7 +49,7 @@ public class savedValues : MonoBehaviour {
 
 	//Global twit messages
 	public static string 	TWITMSG					= string.Empty;
-	//Global twit messages for each time
+	//Menu sound alarm times, comma separated HH:MM
 	public static string 	ALARMS 					= string.Empty;
 
 	//Reload the background images on next Start
@@ -159,8 +159,7 @@ public class savedValues : MonoBehaviour {
 		// Split keeps spaces and empty pieces, so "a, b" stores "a" and " b", and an empty list
 		// stores one empty key.
 		if(!ALLOW_PREV_WINNERS){
-			string[] temp = PREV_WINNERS.Split(',');
-			foreach(string s in temp){
+			foreach(string s in PREV_WINNERS.Split(',')){
 				// The check is needed because Dictionary.Add throws on a repeated name, e.g.
 				// "a,a".
 				if(!PREV_WINNERS_DICT.ContainsKey(s))
@@ -198,19 +197,19 @@ public class savedValues : MonoBehaviour {
 			LOADING_IMAGES = 0;
 			WWW img;
 			
-			// A path that fails validImg keeps the white placeholder and adds nothing to the
+			// A path that fails validUrl keeps the white placeholder and adds nothing to the
 			// count.
-			if(validImg(BG_IMAGE_JOIN)){
+			if(validUrl(BG_IMAGE_JOIN)){
 				img = new WWW (BG_IMAGE_JOIN);
 				LOADING_IMAGES++;
 				StartCoroutine(UpdateTEX_JOIN(img));
 			}
-			if(validImg(BG_IMAGE_SPIN)){
+			if(validUrl(BG_IMAGE_SPIN)){
 				img = new WWW (BG_IMAGE_SPIN);
 				LOADING_IMAGES++;
 				StartCoroutine(UpdateTEX_SPIN(img));
 			}
-			if(validImg(BG_IMAGE_WIN)){
+			if(validUrl(BG_IMAGE_WIN)){
 				img = new WWW (BG_IMAGE_WIN);
 				LOADING_IMAGES++;
 				StartCoroutine(UpdateTEX_WIN(img));
@@ -220,7 +219,7 @@ public class savedValues : MonoBehaviour {
 		}
 		
 		if (updateSFX) {
-			// Old clips are dropped first, so a clip whose path was cleared or fails validImg
+			// Old clips are dropped first, so a clip whose path was cleared or fails validUrl
 			// stays null instead of keeping the previous sound.
 			AUDIO_JOIN = null;
 			AUDIO_SPIN = null;
@@ -229,22 +228,22 @@ public class savedValues : MonoBehaviour {
 			LOADING_SOUNDS = 0;
 			WWW sfx; 
 			
-			if(validImg(SFX_JOIN)){
+			if(validUrl(SFX_JOIN)){
 				sfx = new WWW (SFX_JOIN);
 				LOADING_SOUNDS++;
 				StartCoroutine(UpdateSFX_JOIN(sfx));
 			}
-			if(validImg(SFX_SPIN)){
+			if(validUrl(SFX_SPIN)){
 				sfx = new WWW (SFX_SPIN);
 				LOADING_SOUNDS++;
 				StartCoroutine(UpdateSFX_SPIN(sfx));
 			}
-			if(validImg(SFX_WIN)){
+			if(validUrl(SFX_WIN)){
 				sfx = new WWW (SFX_WIN);
 				LOADING_SOUNDS++;
 				StartCoroutine(UpdateSFX_WIN(sfx));
 			}
-			if(validImg(SFX_WHEEL)){
+			if(validUrl(SFX_WHEEL)){
 				sfx = new WWW (SFX_WHEEL);
 				LOADING_SOUNDS++;
 				StartCoroutine(UpdateSFX_WHEEL(sfx));
@@ -254,11 +253,11 @@ public class savedValues : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Determine if the input is a valid image path, not pretty
+	/// Determine if the input is a valid image or sound address, not pretty
 	/// </summary>
-	/// <returns><c>true</c>, if img was valided, <c>false</c> otherwise.</returns>
+	/// <returns><c>true</c>, if url is valid, <c>false</c> otherwise.</returns>
 	/// <param name="url">URL.</param>
-	static bool validImg(string url){
+	static bool validUrl(string url){
 		if (url != null && url.Length > 2) {
 			if(url.Contains("file:///")||url.Contains("http://")||url.Contains("https://"))
 				return true;
@@ -590,12 +589,12 @@ public class savedValues : MonoBehaviour {
 	/// <summary>
 	/// Negative delays are ignored. Zero is accepted.
 	/// </summary>
-	public static void setWinDelay(float timer){
-		if (timer < 0f) {
+	public static void setWinDelay(float delay){
+		if (delay < 0f) {
 			return;
 		}
 		
-		WINDELAY 	= timer;
+		WINDELAY 	= delay;
 		PlayerPrefs.SetFloat("windelay",WINDELAY);
 	}
 	
@@ -807,33 +806,33 @@ public class savedValues : MonoBehaviour {
 		PlayerPrefs.SetInt("noMsgs",val?1:0);
 	}
 	
-	public static void setJoinMsg(string key){
-		JOIN_MSG = key;
+	public static void setJoinMsg(string val){
+		JOIN_MSG = val;
 		PlayerPrefs.SetString("joinMsg",JOIN_MSG);
 	}
 	
-	public static void setSpinMsg(string key){
-		SPIN_MSG = key;
+	public static void setSpinMsg(string val){
+		SPIN_MSG = val;
 		PlayerPrefs.SetString("spinMsg",SPIN_MSG);
 	}
 	
-	public static void setWinMsg(string key){
-		WIN_MSG = key;
+	public static void setWinMsg(string val){
+		WIN_MSG = val;
 		PlayerPrefs.SetString("winMsg",WIN_MSG);
 	}
 	
-	public static void setJoinDisplay(string key){
-		JOIN_DISPLAY = key;
+	public static void setJoinDisplay(string val){
+		JOIN_DISPLAY = val;
 		PlayerPrefs.SetString("joinDisplay",JOIN_DISPLAY);
 	}
 	
-	public static void setWinDisplayTop(string key){
-		WIN_DISPLAY_TOP = key;
+	public static void setWinDisplayTop(string val){
+		WIN_DISPLAY_TOP = val;
 		PlayerPrefs.SetString("winDisplayTop",WIN_DISPLAY_TOP);
 	}
 	
-	public static void setWinDisplayBottom(string key){
-		WIN_DISPLAY_BOTTOM = key;
+	public static void setWinDisplayBottom(string val){
+		WIN_DISPLAY_BOTTOM = val;
 		PlayerPrefs.SetString("winDisplayBottom",WIN_DISPLAY_BOTTOM);
 	}
 	
