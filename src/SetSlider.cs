@@ -36,10 +36,10 @@ public class SetSlider : MonoBehaviour {
             case SliderType.WIN:
                 sl.value = savedValues.VOLUME_WIN;
                 break;
+            // The WHEEL slider reads VOLUME_TICK but saves through setVolumeWheel.
             case SliderType.WHEEL:
                 sl.value = savedValues.VOLUME_TICK;
                 break;
-            // The WHEEL slider reads VOLUME_TICK but saves through setVolumeWheel.
             case SliderType.VOLUME_MENU:
                 sl.value = savedValues.VOLUME_MENU;
                 break;

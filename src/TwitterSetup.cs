@@ -58,12 +58,12 @@ public class TwitterSetup : MonoBehaviour {
     /// </summary>
     public void EnterPin()
     {
-        StartCoroutine(Twitter.API.GetAccessToken(CONSUMER_KEY, CONSUMER_SECRET, m_RequestTokenResponse.Token, pinBox.text, new Twitter.AccessTokenCallback(this.OnAccessTokenCallback)));
+        StartCoroutine(Twitter.API.GetAccessToken(CONSUMER_KEY, CONSUMER_SECRET, m_RequestTokenResponse.Token, pinBox.text, OnAccessTokenCallback));
     }
 
     public void RegisterTwitter()
     {
-        StartCoroutine(Twitter.API.GetRequestToken(CONSUMER_KEY, CONSUMER_SECRET, new Twitter.RequestTokenCallback(this.OnRequestTokenCallback)));
+        StartCoroutine(Twitter.API.GetRequestToken(CONSUMER_KEY, CONSUMER_SECRET, OnRequestTokenCallback));
     }
 
 	/// <summary>
@@ -158,12 +158,12 @@ public class TwitterSetup : MonoBehaviour {
 
         // TWITMSG is a format string: {0} is the key phrase, {1} the prize, {2} the last winner,
         // {3} the current join timer; a malformed or higher placeholder throws FormatException.
-        string m = string.Format(savedValues.TWITMSG, savedValues.KEY, savedValues.PRIZE, savedValues.LASTWINNER, savedValues.CUR_JOINTIMER);
+        string tweet = string.Format(savedValues.TWITMSG, savedValues.KEY, savedValues.PRIZE, savedValues.LASTWINNER, savedValues.CUR_JOINTIMER);
 
-        StartCoroutine(Twitter.API.PostImage(m, CONSUMER_KEY, CONSUMER_SECRET, m_AccessTokenResponse, this.OnUploadImage));
+        StartCoroutine(Twitter.API.PostImage(tweet, CONSUMER_KEY, CONSUMER_SECRET, m_AccessTokenResponse, OnUploadImage));
     }
 
-    private void OnUploadImage(bool success, string webdata, string m_Tweet)
+    private void OnUploadImage(bool success, string webdata, string tweet)
     {
 
         // Splitting on quotes is done before success is checked, so a null webdata throws even
@@ -173,7 +173,7 @@ public class TwitterSetup : MonoBehaviour {
             // Takes the sixth quote-delimited piece of the upload reply as the media reference for
             // the post; a reply with fewer pieces throws IndexOutOfRangeException. On a failed
             // upload nothing is posted and the status stays at "Tweeting...".
-            StartCoroutine(Twitter.API.PostTweet(m_Tweet, data[5], CONSUMER_KEY, CONSUMER_SECRET, m_AccessTokenResponse, OnPostTweet));
+            StartCoroutine(Twitter.API.PostTweet(tweet, data[5], CONSUMER_KEY, CONSUMER_SECRET, m_AccessTokenResponse, OnPostTweet));
         }
     }
 
