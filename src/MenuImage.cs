@@ -30,8 +30,8 @@ public class MenuImage : MonoBehaviour
         if (!MenuInit)  {// only run this until a download has finished
             bg_menu = savedValues.BG_MENU;
             if (validUrl(savedValues.BG_MENU)) {
-                WWW img = new WWW (savedValues.BG_MENU);
-                StartCoroutine (UpdateTEX (img));
+                WWW www = new WWW (savedValues.BG_MENU);
+                StartCoroutine (UpdateTEX (www));
             }
         }
         else {
@@ -48,17 +48,17 @@ public class MenuImage : MonoBehaviour
         }
     }
 
-    IEnumerator UpdateTEX (WWW img) {
-        while (!img.isDone) {
+    IEnumerator UpdateTEX (WWW www) {
+        while (!www.isDone) {
             yield return new WaitForSeconds (0.1f);
         }
         // 1×1 placeholder. LoadImageIntoTexture resizes it to the image. A failed download leaves no
         // texture.
-        if (string.IsNullOrEmpty(img.error)) {
+        if (string.IsNullOrEmpty(www.error)) {
             bgText = new Texture2D(1, 1);
-            img.LoadImageIntoTexture(bgText);
+            www.LoadImageIntoTexture(bgText);
         }
-        img.Dispose();
+        www.Dispose();
         MenuInit = true;
         setImage();
     }
